@@ -64,7 +64,7 @@ public class ApiTests : IClassFixture<ServiceFixture>
     {
         JsonValue entries = JsonValue.Parse(await this.service.Api<FileAPI>().getFileInfo("docs"));
         Assert.Equal(2, entries.Count);
-        Assert.Equal("/docs/notes.txt", (string)entries[0]["path"]);
+        Assert.Equal("docs/notes.txt", (string)entries[0]["path"]);
 
         Assert.Null(await this.service.Api<FileAPI>().getFileInfo("missing"));
     }

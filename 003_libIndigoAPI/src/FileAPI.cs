@@ -56,8 +56,8 @@ namespace libIndigoAPI
                     client.DefaultRequestHeaders.Add(API_AUTH_TOKEN, Token);
 
                     // API_LIST_FILES already ends in '/', so "docs" gives the path
-                    // "/api/v3/oneprovider/files//docs".
-                    HttpResponseMessage response = await client.GetAsync(string.Format("{0}/{1}", API_LIST_FILES, namedirectory));
+                    // "/api/v3/oneprovider/files/docs".
+                    HttpResponseMessage response = await client.GetAsync(string.Format("{0}{1}", API_LIST_FILES, namedirectory));
                     response.EnsureSuccessStatusCode();
                     result = await response.Content.ReadAsStringAsync();
                 }

@@ -121,8 +121,8 @@ namespace libIndigoAPI
 
 
 
-                    // The path has no "?metadata" suffix; "a/b.txt" gives "/cdmi/a/b.txt".
-                    HttpResponseMessage response = await client.PutAsync(String.Format("{0}/{1}", API_METADATA, file), content);
+                    // The "?metadata" selector keeps the file's content; "a/b.txt" gives "/cdmi/a/b.txt?metadata".
+                    HttpResponseMessage response = await client.PutAsync(String.Format("{0}/{1}{2}", API_METADATA, file, CDMI_METADATA), content);
                     response.EnsureSuccessStatusCode();
 
                     result = await response.Content.ReadAsStringAsync();

@@ -2,7 +2,7 @@
 // the user (/api/v3/onezone/user), the listing of folders and files (/api/v3/oneprovider/files/...)
 // and the metadata of a file, read and written (/cdmi/...), on one loopback port over http.
 // Files and folders come from data/root, the user and the metadata from data/seed.json;
-// metadata written with PUT is kept in memory.
+// metadata written with PUT ?metadata is kept in memory.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,7 +81,7 @@ namespace CloudDataService
             else if (request.HttpMethod == "GET" && route == "api/v3/onezone/user")
                 body = this.user;
             else if (request.HttpMethod == "GET" && route == "api/v3/oneprovider/files")
-                body = List("/" + string.Join("/", segments.Skip(4)));
+                body = List(string.Join("/", segments.Skip(4)));
             else if (segments.Length > 0 && segments[0] == "cdmi")
                 body = Metadata(request, "/" + string.Join("/", segments.Skip(1)), url.Length > 1 && url[1] == "metadata");
             else
@@ -99,14 +99,15 @@ namespace CloudDataService
             context.Response.Close();
         }
 
-        /// <summary>The entries of a folder, or the file's own entry; null for a missing path.</summary>
+        /// <summary>The entries of a folder, or the file's own entry, by paths from the root with no
+        /// leading slash; null for a missing path.</summary>
         private JsonValue List(string path)
         {
             string local = Local(path);
             IEnumerable<string> entries;
             if (Directory.Exists(local))
                 entries = Directory.GetFileSystemEntries(local).OrderBy(e => e, StringComparer.Ordinal)
-                    .Select(e => path.TrimEnd('/') + "/" + Path.GetFileName(e));
+                    .Select(e => (path.Length > 0 ? path + "/" : "") + Path.GetFileName(e));
             else if (File.Exists(local))
                 entries = new[] { path };
             else
@@ -118,8 +119,9 @@ namespace CloudDataService
             }));
         }
 
-        /// <summary>GET ?metadata gives the file's metadata; PUT stores the form's pairs in it.</summary>
-        private JsonValue Metadata(HttpListenerRequest request, string path, bool read)
+        /// <summary>GET ?metadata gives the file's metadata; PUT ?metadata stores the form's pairs in it,
+        /// while a PUT without the selector writes its body as the file's content.</summary>
+        private JsonValue Metadata(HttpListenerRequest request, string path, bool selector)
         {
             string local = Local(path);
             if (!File.Exists(local) && !Directory.Exists(local))
@@ -132,12 +134,17 @@ namespace CloudDataService
                 string form;
                 using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
                     form = reader.ReadToEnd();
+                if (!selector)
+                {
+                    File.WriteAllText(local, form);
+                    return new JsonObject();
+                }
                 var pairs = HttpUtility.ParseQueryString(form);
                 foreach (string key in pairs.AllKeys)
                     values[key] = pairs[key];
                 return new JsonObject();
             }
-            return request.HttpMethod == "GET" && read ? new JsonObject { { "metadata", values } } : null;
+            return request.HttpMethod == "GET" && selector ? new JsonObject { { "metadata", values } } : null;
         }
 
         private string Local(string path)

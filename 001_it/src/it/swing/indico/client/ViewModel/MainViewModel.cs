@@ -73,7 +73,7 @@ namespace it.swing.indico.client.ViewModel {
 				}
 			}
 			public void ExecuteAddCommand(Object parameter) {
-				this.ViewModel.Attributes.Add(new Attribute_file() { IsNew = true });
+				this.ViewModel.Attributes.Add(new Attribute_file() { Name = String.Empty, Value = String.Empty, IsNew = true });
 			}
 			public Boolean CanCheckCommand(Object parameter) {
 				return this.ViewModel.File != null;

@@ -59,16 +59,16 @@ namespace it.swing.indico.client.ViewModel {
 		/// </summary>
 		private async void FunctionThreadSending() {
 			JsonValue md_json = null;
-			String md_rdf = String.Empty;
+			String md_rdf = "<NoData/>";
 
 			//MetaData
 			String resultMd = String.Empty;
 			MetadataAPI api = new MetadataAPI();
 			resultMd = await api.getMetadata(this.File.FullPath);
 
-			JsonValue resMD = JsonValue.Parse(resultMd);
-			// With a metadata entry but no RDF text, "<NoData/>" still gives LoadXml a well-formed
-			// root element.
+			JsonValue resMD = JsonValue.Parse(resultMd ?? "{}");
+			// Without RDF text, or without a metadata entry, "<NoData/>" still gives LoadXml a
+			// well-formed root element.
 			if (resMD.ContainsKey("metadata")) {
 				if (resMD["metadata"].ContainsKey("onedata_rdf"))
 					md_rdf = (String)resMD["metadata"]["onedata_rdf"];
@@ -89,7 +89,7 @@ namespace it.swing.indico.client.ViewModel {
 			Checker_MOIST_RDF checker = new Checker_MOIST_RDF(rdf);
 			// Both checks are started before either is awaited, so they may run at the same time.
 			Task<ICollection<ResultChecker>> finder = checker.ElaborateRDF(this.Attributes);
-			Task<ICollection<ResultChecker>> basicChecker = checker.ElaborateBASIC(this.Attributes, resMD["metadata"]);
+			Task<ICollection<ResultChecker>> basicChecker = checker.ElaborateBASIC(this.Attributes, resMD.ContainsKey("metadata") ? resMD["metadata"] : new JsonObject());
 
 			//RDF
 			await finder;
