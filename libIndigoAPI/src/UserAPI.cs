@@ -53,8 +53,7 @@ namespace libIndigoAPI
 
                     client.BaseAddress = new Uri(host);
                     client.DefaultRequestHeaders.Accept.Clear();
-                    // The header name is written out here, but it matches API_AUTH_TOKEN.
-                    client.DefaultRequestHeaders.Add("X-Auth-Token", Token);
+                    client.DefaultRequestHeaders.Add(API_AUTH_TOKEN, Token);
 
                     HttpResponseMessage response = await client.GetAsync(API_USER_INFO);
                     response.EnsureSuccessStatusCode();
