@@ -87,15 +87,15 @@ namespace libCheck
 
                 // The attribute name is inserted raw into the path, so it must be a valid XPath
                 // step, e.g. "dct:license".
-                String xpathQueryLicense = String.Format("/rdf:RDF/dclite4g:DataSet/{0}", metadata.Name);
+                String xpathQuery = String.Format("/rdf:RDF/dclite4g:DataSet/{0}", metadata.Name);
 
-                XmlNode nod = this.XmlDocument.SelectSingleNode(xpathQueryLicense, xmlnsManager);
-                if (nod != null)
+                XmlNode node = this.XmlDocument.SelectSingleNode(xpathQuery, xmlnsManager);
+                if (node != null)
                 {
 
                     // Expected value is the node's first child's text; an empty element throws
                     // here and is reported through Message.
-                    var value = nod.FirstChild.Value;
+                    var value = node.FirstChild.Value;
                     r.Metadata.ExpectedValue = value;
                     r.Result = value.Equals(metadata.Value);
                 }
