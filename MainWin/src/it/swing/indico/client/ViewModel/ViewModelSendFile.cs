@@ -62,9 +62,8 @@ namespace it.swing.indico.client.ViewModel {
 			String md_rdf = "<NoData/>";
 
 			//MetaData
-			String resultMd = String.Empty;
 			MetadataAPI api = new MetadataAPI();
-			resultMd = await api.getMetadata(this.File.FullPath);
+			String resultMd = await api.getMetadata(this.File.FullPath);
 
 			JsonValue resMD = JsonValue.Parse(resultMd ?? "{}");
 			// Without RDF text, or without a metadata entry, "<NoData/>" still gives LoadXml a
@@ -88,25 +87,24 @@ namespace it.swing.indico.client.ViewModel {
 
 			Checker_MOIST_RDF checker = new Checker_MOIST_RDF(rdf);
 			// Both checks are started before either is awaited, so they may run at the same time.
-			Task<ICollection<ResultChecker>> finder = checker.ElaborateRDF(this.Attributes);
+			Task<ICollection<ResultChecker>> rdfChecker = checker.ElaborateRDF(this.Attributes);
 			Task<ICollection<ResultChecker>> basicChecker = checker.ElaborateBASIC(this.Attributes, resMD.ContainsKey("metadata") ? resMD["metadata"] : new JsonObject());
 
 			//RDF
-			await finder;
+			await rdfChecker;
 			//BASIC
 			await basicChecker;
 
 			// Both tasks are already awaited here, so Result does not block.
-			ICollection<ResultChecker> coll = finder.Result;
+			ICollection<ResultChecker> resRdf = rdfChecker.Result;
 			ICollection<ResultChecker> resBasic = basicChecker.Result;
 
 			// Only attributes whose name matches a checker result are updated; the rest stay
 			// failed.
-			foreach (ResultChecker item in coll)                             
+			foreach (ResultChecker item in resRdf)                             
 			{
 				//find
 				ResultInfo find = this.Results.Where(i => i.Name == item.Metadata.Name)
-				                                .Select(x => x)
 				                                .FirstOrDefault();
 
 				if (find != null) {
@@ -124,7 +122,6 @@ namespace it.swing.indico.client.ViewModel {
 			{
 				//find
 				ResultInfo find = this.Results.Where(i => i.Name == item.Metadata.Name)
-				                                .Select(x => x)
 				                                .FirstOrDefault();
 
 				if (find != null) {
